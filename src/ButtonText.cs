@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// While pressed, the text shifts right by offsetX and down by offsetY from its starting position.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameSave;
 
 /// <summary>
 /// Coin pickup; moves and resets the same way as Boost.
