@@ -82,7 +82,7 @@ public class RunTests : GameTest
         host.Wait(0.02f);
         var layer = Find("UI/Game/Top Environment/Layer (0)").transform;
         var prop = Enumerable.Range(0, layer.childCount).Select(layer.GetChild)
-            .First(t => t.GetComponent<Environment>() != null && t.gameObject.activeSelf && t.localPosition.x > 20);
+            .First(t => t.GetComponent<Environment>() != null && t.gameObject.activeSelf && t.localPosition.x > -70);
         float lineX = line.localPosition.x, windX = wind.localPosition.x, propX = prop.localPosition.x;
         host.Wait(0.1f);
         // Each frame: speed x 0.02 s x the piece's rate, of its way across (125.36 for lines, 120 for winds, 200 for props).
