@@ -17,6 +17,7 @@ public class StartTests : GameTest
         host.Wait(0.1f);
         Assert.Equal("Food Rush", Engine.ActiveScene);
         Assert.Equal("ToStart", Clip("UI"));
+        Assert.True(Find("UI").GetComponent<Animation>().isPlaying);
         Assert.Equal(1, PlayerPrefs.GetInt("FIRST_CheckDailyGift"));
         Assert.NotEqual(-1, PlayerPrefs.GetInt("PlayerID"));
         Assert.False(Find("UI/Menu/Leaderboards Menu/Window/Score Scroll Rect/Loading").activeSelf);
