@@ -63,12 +63,15 @@ public class RuleTests : GameTest
         Returning();
         QuietRoad();
         StartRun();
-        PlayerController.playerController.transform.position = new Vector2(0, 45);
+        // The car stands in lane 1 but counts as in lane 0, as it does while it moves up.
+        PlayerController.roadLane = 0;
         Send<Traffic>(1);
         Send<Trap>(1);
         Send<Coin>(1);
+        Send<Boost>(1);
         host.Wait(1);
         Assert.False(PlayerController.stopPlayer);
+        Assert.False(PlayerController.boost);
         Assert.Equal(0, Wallet.GetCoins());
     }
 
