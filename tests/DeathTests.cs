@@ -111,7 +111,9 @@ public class DeathTests : GameTest
         Crash();
         host.Wait(0.6f);
         host.Click("UI/Game/HUD", "Restart");
-        host.Wait(2);
+        host.Wait(0.6f);
+        QuietRoad();
+        host.Wait(1.2f);
         Assert.True(Find("UI/Game/HUD").activeSelf);
         Assert.False(PlayerController.stopPlayer);
 
