@@ -98,6 +98,8 @@ public class GameHost
         foreach (var root in Engine.Roots) Show(root, root.name);
         var music = Find("General/Music")?.GetComponent<AudioSource>();
         if (music != null) output.WriteLine("music: " + (music.clip?.name ?? "none") + " at volume " + music.volume.ToString("0.00", CultureInfo.InvariantCulture));
+        var sound = Find("General/Sounds")?.GetComponent<AudioSource>().LastOneShot;
+        if (sound != null) output.WriteLine("last sound: " + sound.name);
     }
 
     void Show(GameObject go, string path)

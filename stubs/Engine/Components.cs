@@ -67,8 +67,6 @@ namespace UnityEngine
             if (playing != null && playing.name == clipName) playing = null;
         }
 
-        public void Stop() => playing = null;
-
         // Applies the current pose at once; this stand-in animates no property, and sampling sends no events.
         public void Sample() { }
 
@@ -162,10 +160,7 @@ namespace UnityEngine.UI
 
     public class Button : Behaviour { }
 
-    public class InputField : Behaviour
-    {
-        public string text = "";
-    }
+    public class InputField : Behaviour { }
 }
 
 namespace TMPro

@@ -29,8 +29,6 @@ namespace UnityEngine
         public static void Destroy(Object obj) => Engine.Destroy(obj);
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Engine.Instantiate(original, parent);
-
-        public override string ToString() => name;
     }
 
     public class ScriptableObject : Object { }
@@ -42,7 +40,6 @@ namespace UnityEngine
 
         public GameObject gameObject => owner;
         public Transform transform => owner.transform;
-        public string tag { get => owner.tag; set => owner.tag = value; }
         public override string name { get => owner.name; set => owner.name = value; }
         internal override bool IsDestroyed => destroyed || owner == null || owner.destroyed;
 
@@ -170,11 +167,7 @@ namespace UnityEngine
         public Vector3 localPosition;
         public Vector3 localScale = new Vector3(1, 1, 1);
 
-        public Transform parent
-        {
-            get => parentTransform;
-            set => SetParent(value);
-        }
+        public Transform parent => parentTransform;
 
         public void SetParent(Transform newParent)
         {

@@ -53,7 +53,6 @@ namespace UnityEngine.Purchasing
     {
         public string id { get; internal set; }
         public string storeSpecificId { get; internal set; }
-        public ProductType type { get; internal set; }
     }
 
     public class Product
@@ -82,7 +81,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products.Add(new ProductDefinition { id = id, storeSpecificId = id, type = type });
+            products.Add(new ProductDefinition { id = id, storeSpecificId = id });
             return this;
         }
     }

@@ -38,8 +38,6 @@ namespace UnityEngine
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:0.0}, {1:0.0}, {2:0.0})", x, y, z);
     }
 
     public struct Color
@@ -51,8 +49,6 @@ namespace UnityEngine
         public static Color white => new Color(1, 1, 1);
         public static Color black => new Color(0, 0, 0);
         public static Color yellow => new Color(1, 0.92156863f, 0.015686275f);
-
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:0.000}, {1:0.000}, {2:0.000}, {3:0.000})", r, g, b, a);
     }
 
     public static class Mathf
@@ -204,7 +200,6 @@ namespace UnityEngine
     public class AsyncOperation
     {
         internal System.Threading.Tasks.Task task;
-        public bool isDone => task.IsCompleted;
         internal void Wait() => task.Wait(TimeSpan.FromSeconds(30));
     }
 
