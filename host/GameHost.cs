@@ -152,7 +152,7 @@ public static class Program
         {
             bool goOn;
             try { goOn = host.Run(line); }
-            catch (ArgumentException e)
+            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
             {
                 Console.Out.WriteLine(e.Message);
                 goOn = true;
