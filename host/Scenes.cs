@@ -328,7 +328,6 @@ public static class Scenes
         dailyGift.dailyGiftMenu = daily.GetComponent<MenuState>();
         var dailyWindow = Make("Window", daily);
         var buttons = Make("Daily Gift Buttons", dailyWindow);
-        Make("Get", buttons);
         dailyGift.getDoubleReward = Make("Get2X", buttons);
         dailyGift.reward = Text("Reward", dailyWindow);
 
