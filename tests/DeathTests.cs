@@ -31,13 +31,12 @@ public class DeathTests : GameTest
         host.Wait(2);
         Assert.Equal("8", Text("UI/Game/Continue Menu/Window/Background/Heart Border/Count"));
 
-        host.Click("UI/Game/HUD", "ContinueGame");
+        Reload(() => host.Click("UI/Game/HUD", "ContinueGame"));
         Assert.Contains("rewarded video shown", log.ToString());
-        host.Wait(1.6f);
+        host.Wait(0.5f);
         Assert.True(StartMenu.restarted);
         Assert.Equal("ToResume", Clip("UI"));
         Assert.Equal("1", Text("UI/Top/Score"));
-        QuietRoad();
         host.Wait(1.2f);
         Assert.True(Find("UI/Game/HUD").activeSelf);
         Assert.False(PlayerController.stopPlayer);
@@ -110,9 +109,7 @@ public class DeathTests : GameTest
         Run(continueChance: 0);
         Crash();
         host.Wait(0.6f);
-        host.Click("UI/Game/HUD", "Restart");
-        host.Wait(0.6f);
-        QuietRoad();
+        Reload(() => host.Click("UI/Game/HUD", "Restart"));
         host.Wait(1.2f);
         Assert.True(Find("UI/Game/HUD").activeSelf);
         Assert.False(PlayerController.stopPlayer);

@@ -75,6 +75,16 @@ public abstract class GameTest : IDisposable
     /// <summary>No traffic but what the test sends.</summary>
     protected static void QuietRoad() => Find("UI/Game/Top Environment").GetComponent<SpawnTraffic>().StopAllCoroutines();
 
+    /// <summary>Does what loads the scene again, waits for the new scene's first frame and quiets its road.</summary>
+    protected void Reload(Action action)
+    {
+        var spawner = Find("UI/Game/Top Environment").GetComponent<SpawnTraffic>();
+        action();
+        for (int i = 0; i < 200 && Find("UI/Game/Top Environment").GetComponent<SpawnTraffic>() == spawner; i++) host.Wait(0.02f);
+        host.Wait(0.02f);
+        QuietRoad();
+    }
+
     protected void StartRun()
     {
         host.Click("UI/Menu/Main Menu", "Play");
@@ -86,7 +96,7 @@ public abstract class GameTest : IDisposable
     protected static GameObject Send<T>(int lane, int index = 0) where T : Component
     {
         var road = Find("UI/Game/Traffic/Road Lane " + lane).transform;
-        var objects = Enumerable.Range(0, road.childCount).Select(road.GetChild).Where(t => t.GetComponent<T>() != null).ToArray();
+        var objects = Enumerable.Range(0, road.childCount).Select(road.GetChild).Where(t => t.GetComponent<T>() != null && !t.gameObject.activeSelf).ToArray();
         objects[index].gameObject.SetActive(true);
         return objects[index].gameObject;
     }
