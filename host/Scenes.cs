@@ -208,7 +208,9 @@ public static class Scenes
         foreach (var name in new[] { "Achievements", "Challenges", "Gifts" }) Mark(Make(name, main));
         var playBuy = Make("Play-Buy", main);
         mainMenu.play = Make("Play", playBuy);
-        Make("Text", mainMenu.play).AddComponent<ButtonText>();
+        var playText = Make("Text", mainMenu.play).AddComponent<ButtonText>();
+        playText.offsetX = 2;
+        playText.offsetY = 4;
         mainMenu.buy = Make("Buy", playBuy, active: false);
         Text("Price", mainMenu.buy);
         mainMenu.traffic = Find(game, "Traffic").transform;

@@ -217,6 +217,7 @@ public class IAPurchaseMenu : MonoBehaviour, IStoreListener
 		else
 		{
 			Debug.Log("RestorePurchases FAIL. Not supported on this platform. Current = " + Application.platform);
+			NotSupported.OpenWindow();
 		}
 	}
 }

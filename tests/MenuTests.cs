@@ -86,6 +86,24 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void PressedButtonTextShiftsWhileHeldAndInside()
+    {
+        Returning();
+        const string text = "UI/Menu/Main Menu/Play-Buy/Play/Text";
+        var start = Find(text).transform.localPosition;
+        var pressed = new Vector3(start.x + 2, start.y - 4, start.z);
+        host.Click(text, "Down");
+        Assert.Equal(pressed, Find(text).transform.localPosition);
+        host.Click(text, "Exit");
+        Assert.Equal(start, Find(text).transform.localPosition);
+        host.Click(text, "Enter");
+        Assert.Equal(pressed, Find(text).transform.localPosition);
+        host.Click(text, "Up");
+        host.Click(text, "Enter");
+        Assert.Equal(start, Find(text).transform.localPosition);
+    }
+
+    [Fact]
     public void BackInTheMenuAsksForARatingThenOffersExit()
     {
         Returning();
@@ -123,6 +141,7 @@ public class MenuTests : GameTest
         Assert.Null(Clip("UI/Panels/Reward"));
         host.Click("UI/Menu/Shop", "RestoreAllPurchases");
         Assert.Contains("RestorePurchases FAIL. Not supported on this platform. Current = Android", log.ToString());
+        Assert.Equal("MenuGrow", Clip("UI/Panels/Not Supported"));
 
         StoreController.ApprovePurchases = true;
         try
