@@ -60,12 +60,16 @@ public class TrafficTests : GameTest
     {
         Run();
         PlayerController.BoostSpeed(10);
-        var car = Send<Traffic>(1);
-        Send<Trap>(1);
+        host.Swipe("up");
+        host.Wait(0.5f);
+        var car = Send<Traffic>(0);
+        Send<Trap>(0);
         host.Wait(1);
         Assert.False(PlayerController.stopPlayer);
         Assert.Equal(1, PlayerPrefs.GetInt("Watch Out!"));
         Assert.True(car.transform.localPosition.y > 41, "thrown up the road");
+        Assert.False(car.activeSelf);
+        Assert.Equal(1, SpawnTraffic.passed);
     }
 
     [Fact]
