@@ -201,6 +201,7 @@ public class Tools : MonoBehaviour
 
     public static void StartTimer()
     {
+        tools.StopAllCoroutines();
         tools.StartCoroutine(Timer());
     }
 

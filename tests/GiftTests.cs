@@ -41,6 +41,9 @@ public class GiftTests : GameTest
         host.Click("UI/Menu/Gifts Menu", "AdReward");
         host.Wait(1.1f);
         Assert.Equal("You got: 30", Text(Reward));
+        var left = PlayerPrefs.GetFloat("GiftTimer");
+        host.Wait(10);
+        Assert.Equal(left - 10, PlayerPrefs.GetFloat("GiftTimer"));
         host.Click("UI/Menu/Gifts Menu", "SetDoubleAdReward");
         host.Wait(1.1f);
         Assert.Equal("You got: 60", Text(Reward));
