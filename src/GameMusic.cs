@@ -42,6 +42,7 @@ public class GameMusic : MonoBehaviour
     {
         if (Initialization.data.general.musicActive == true)
         {
+            StopAllCoroutines();
             if (Initialization.data.music.shuffleSongs == true)
             {
                 // Range's int overload excludes the upper bound, so rand is always a valid index;
@@ -69,6 +70,7 @@ public class GameMusic : MonoBehaviour
     {
         if (Initialization.data.general.musicActive == true)
         {
+            StopAllCoroutines();
             StartCoroutine(ChangeMusic(speed, PlayerPrefs.GetFloat("MusicVolume"), Initialization.data.music.pauseMusic, true));
         }
     }
@@ -77,6 +79,7 @@ public class GameMusic : MonoBehaviour
     {
         if (Initialization.data.general.musicActive == true)
         {
+            StopAllCoroutines();
             StartCoroutine(ChangeMusic(speed, PlayerPrefs.GetFloat("MusicVolume"), null, false));
         }
     }
@@ -99,10 +102,6 @@ public class GameMusic : MonoBehaviour
 
     IEnumerator ChangeMusic(float speed, float maxVolume, AudioClip music, bool change)
     {
-        // Stops a fade started by name; coroutines started with an IEnumerator, as these are, are
-        // not stopped by this call, so two fades can overlap.
-        StopCoroutine("ChangeMusic");
-
         // Step scales with the target volume, so a fade always takes about 5 steps of 0.1 s; e.g.
         // volume 0.5 gives steps of 0.1.
         speed *= maxVolume;

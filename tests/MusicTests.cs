@@ -33,6 +33,22 @@ public class MusicTests : GameTest
     }
 
     [Fact]
+    public void ANewFadeEndsTheOneStillRunning()
+    {
+        Returning(Volume);
+        QuietRoad();
+        var music = Find("General/Music").GetComponent<AudioSource>();
+        host.Wait(3);
+        StartRun();
+        host.Escape();
+        host.Wait(0.2f);
+        host.Click("UI/Game/HUD", "ResumeGame");
+        host.Wait(1);
+        Assert.Equal("Highway Run", music.clip.name);
+        Assert.Equal(0.5f, music.volume, 2);
+    }
+
+    [Fact]
     public void ALoopedSongStaysAndShuffleDrawsFromThePlaylist()
     {
         Returning(Volume);
