@@ -57,6 +57,7 @@ public class StartMenu : MonoBehaviour
                 i = PlayerPrefs.GetInt("ReminderNotificationNumber");
                 // A stored number at or past the list length wraps to 0.
                 if (i >= Initialization.data.notificationsLists.Count) i = 0;
+                PlayerPrefs.SetInt("ReminderNotificationNumber", i + 1);
             }
 
             // Id 1 is the reminder; the daily-gift notification uses 2. A timeout of 12 fires 12

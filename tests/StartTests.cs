@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -38,11 +40,11 @@ public class StartTests : GameTest
     }
 
     [Fact]
-    public void ReminderIsScheduledAtEachStart()
+    public void ReminderIsScheduledAtEachStartWithTheTextsInTurn()
     {
         Launch();
-        Returning();
-        Assert.Equal(2, log.ToString().Split("Notification 1 scheduled").Length - 1);
-        Assert.Contains("The road is waiting", log.ToString());
+        for (int i = 0; i < 3; i++) Returning();
+        var titles = Regex.Matches(log.ToString(), @"Notification 1 scheduled .*?\): (.*?) - ").Select(m => m.Groups[1].Value);
+        Assert.Equal(new[] { "The road is waiting", "Beat your best", "Coins on the road", "The road is waiting" }, titles);
     }
 }
