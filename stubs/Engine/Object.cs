@@ -75,9 +75,6 @@ namespace UnityEngine
             foreach (var c in coroutines) if (c.routine == routine) c.stopped = true;
         }
 
-        // Unity stops here only the coroutines started by name; the scripts start none that way.
-        public void StopCoroutine(string methodName) { }
-
         public void StopAllCoroutines()
         {
             foreach (var c in coroutines) c.stopped = true;
