@@ -10,6 +10,7 @@ using UnityEngine;
 public class AdMob : MonoBehaviour, IInterstitialAdListener, IBannerAdListener, IRewardedVideoAdListener
 { 
     public static bool adIsFinished;
+    public static bool adIsShowing;
     public static int bannerType = -1;
     private string reward;
     string key = "YOUR_APPODEAL_APP_KEY";
@@ -39,6 +40,7 @@ public class AdMob : MonoBehaviour, IInterstitialAdListener, IBannerAdListener, 
             Debug.Log("<b>(AdMob)</b> Ad Mob rewarded video ad is working! It will be shown on Android or Iphone device.");
             if (Appodeal.isLoaded(Appodeal.REWARDED_VIDEO))
             {
+                adIsShowing = true;
                 Appodeal.show(Appodeal.REWARDED_VIDEO);
             }
             // These messages are logged whenever connected, whether or not a video was loaded and
@@ -117,13 +119,13 @@ public class AdMob : MonoBehaviour, IInterstitialAdListener, IBannerAdListener, 
     }
 
     /// <summary>
-    /// Shows the banner whenever one finishes loading, so the bannerDelay counter in Awake does not
-    /// hold it back.
+    /// Shows the banner whenever one finishes loading while banners are on, so the bannerDelay counter
+    /// in Awake does not hold it back.
     /// </summary>
     public void onBannerLoaded(bool precache)
     {
         print("banner loaded");
-        if (Initialization.isConnected && PlayerPrefs.GetInt("removeads") == 0)
+        if (Initialization.isConnected && PlayerPrefs.GetInt("removeads") == 0 && Initialization.data.advertisements.adBanner)
         {
             showBottomBanner();
         }
@@ -145,6 +147,7 @@ public class AdMob : MonoBehaviour, IInterstitialAdListener, IBannerAdListener, 
     public void onRewardedVideoClosed(bool finished)
     {
         print("Appodeal. Video closed");
+        adIsShowing = false;
         // Set only when the video was watched to the end; this class never clears it.
         if (finished)
         {

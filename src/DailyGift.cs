@@ -65,8 +65,8 @@ public class DailyGift : MonoBehaviour
 
                     Tools.DisplayLog("<b>(Daily Gifts)</b> Last gift was opened " + duration + " before.");
 
-                    // rewardTimeout counts hours: 20 becomes "20:00", i.e. 20 hours.
-                    if (duration >= TimeSpan.Parse(Initialization.data.dailyGifts.rewardTimeout + ":00")) //It's time to get new daily gift
+                    // rewardTimeout counts hours, 24 and more included.
+                    if (duration >= TimeSpan.FromHours(Initialization.data.dailyGifts.rewardTimeout)) //It's time to get new daily gift
                     {
                         OpenDailyGift();
                         StartMenu.startGame = true;
@@ -74,6 +74,7 @@ public class DailyGift : MonoBehaviour
                     else ScreenChanger.ToStartAnim();
                 }
             }
+            else ScreenChanger.ToStartAnim();
         }
         else ScreenChanger.ToStartAnim();
     }
@@ -120,8 +121,8 @@ public class DailyGift : MonoBehaviour
     }
 
     /// <summary>
-    /// Checks once a second, starting a fresh coroutine each time, until either network reports the
-    /// ad finished.
+    /// Checks once a second, starting a fresh coroutine each time, until the ad is closed; a finished
+    /// one pays.
     /// </summary>
     private IEnumerator CheckAdState(int amount) //Check if the player watched ad to the end
     {
@@ -138,7 +139,7 @@ public class DailyGift : MonoBehaviour
             UnityAds.adIsFinished = false;
             AdMob.adIsFinished = false;
         }
-        else StartCoroutine(CheckAdState(amount));
+        else if (AdMob.adIsShowing) StartCoroutine(CheckAdState(amount));
     }
 
     private void ResetTimer()

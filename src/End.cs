@@ -65,7 +65,7 @@ public class End : MonoBehaviour
 			StopCoroutine(CheckAdState(amount));
 			UnityAds.adIsFinished = false;
 			AdMob.adIsFinished = false;
-		} else {
+		} else if (AdMob.adIsShowing) {
 			StartCoroutine(CheckAdState(amount));
 		}
 	}

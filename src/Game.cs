@@ -108,7 +108,7 @@ public class Game : MonoBehaviour
 			StopCoroutine(CheckAdState());
 			UnityAds.adIsFinished = false;
 			AdMob.adIsFinished = false;
-		} else {
+		} else if (AdMob.adIsShowing) {
 			StartCoroutine(CheckAdState());
 		}
 	}

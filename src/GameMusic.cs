@@ -49,7 +49,7 @@ public class GameMusic : MonoBehaviour
                 // an empty gameMusic list would still throw.
                 int rand = Random.Range(0, Initialization.data.music.gameMusic.Count);
                 StartCoroutine(ChangeMusic(speed, PlayerPrefs.GetFloat("MusicVolume"), Initialization.data.music.gameMusic[rand], true));
-                Loop();
+                Loop(Initialization.data.music.gameMusic[rand]);
             }
             else
             {
@@ -61,7 +61,7 @@ public class GameMusic : MonoBehaviour
                 }
 
                 StartCoroutine(ChangeMusic(speed, PlayerPrefs.GetFloat("MusicVolume"), Initialization.data.music.gameMusic[n], true));
-                Loop();
+                Loop(Initialization.data.music.gameMusic[n]);
             }
         }
     }
@@ -88,15 +88,15 @@ public class GameMusic : MonoBehaviour
     /// When songs don't loop, this schedules the next track for when the current clip ends; n is
     /// advanced here, before the next StartGameMusic reads it.
     /// </summary>
-    public void Loop()
+    public void Loop(AudioClip music)
     {
         if (Initialization.data.music.loopSong == false)
         {
             source.loop = false;
             n++;
-            // source.clip is still the previous clip here, since ChangeMusic has only faded out by
-            // this point; the delay comes from that clip's length.
-            Invoke("StartGameMusic", source.clip.length);
+            // The delay is the new song's length: source.clip still holds the old one while
+            // ChangeMusic fades it out.
+            Invoke("StartGameMusic", music.length);
         }
     }
 

@@ -109,7 +109,7 @@ public class GiftMenu : MonoBehaviour
 			StopCoroutine(CheckAdState(amount));
 			UnityAds.adIsFinished = false;
 			AdMob.adIsFinished = false;
-		} else {
+		} else if (AdMob.adIsShowing) {
 			StartCoroutine(CheckAdState(amount));
 		}
 	}

@@ -95,7 +95,7 @@ public class LeaderboardsMenu : MonoBehaviour
             if(highscoresList.Length < Initialization.data.leaderboards.scoreAmount)
             {
                 list.GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(0, 20 * highscoresList.Length + 50);
-                list.GetChild(0).GetComponent<RectTransform>().position = new Vector2(0, -highscoresList.Length);
+                list.GetChild(0).GetComponent<RectTransform>().position = new Vector2(0, -(20 * highscoresList.Length));
             }
             else
             {
@@ -116,6 +116,11 @@ public class LeaderboardsMenu : MonoBehaviour
             yield return www.SendWebRequest();
             string player_entrie = www.downloadHandler.text;
             string[] player_info = player_entrie.Split(new[] { '|' });
+            if (player_info.Length < 6)
+            {
+                loading.SetActive(false);
+                yield break;
+            }
 
             // Parse details
             int place1 = int.Parse(player_info[5]);
@@ -165,6 +170,10 @@ public class LeaderboardsMenu : MonoBehaviour
     {
         UnityWebRequest www = UnityWebRequest.Get(webURL + Initialization.data.leaderboards.publicCode + "/pipe/");
         yield return www.SendWebRequest();
+        if (www.isNetworkError || www.isHttpError)
+        {
+            yield break;
+        }
 
         int player_id = www.downloadHandler.text.Split(new[] { '\n' }).Length;
 

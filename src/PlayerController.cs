@@ -260,6 +260,9 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     public static void Crash()
     {
+        // Ends a boost still running, as StopSpeed does, so staticSpeed stays zero.
+        playerController.StopAllCoroutines();
+        playerController.fumeParticles.Stop();
         staticSpeed = 0;
         staticSwitchSpeed = 0;
         stopPlayer = true;
@@ -293,6 +296,7 @@ public class PlayerController : MonoBehaviour
     {
         // Also ends a running Boost, so staticSpeed isn't changed after being zeroed.
         playerController.StopAllCoroutines();
+        playerController.fumeParticles.Stop();
         boost = false;
         staticSpeed = 0;
         staticSwitchSpeed = 0;

@@ -154,7 +154,7 @@ public class SpawnTraffic : MonoBehaviour
                 obj[rand].SetActive(true);
                 break;
             }
-        } while (obj[rand].activeInHierarchy);
+        } while (System.Array.Exists(obj, o => !o.activeInHierarchy));
     }
     public static void Passed()
     {

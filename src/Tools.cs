@@ -112,7 +112,7 @@ public class Tools : MonoBehaviour
                     }
                 }
 
-                if (PlayerPrefs.GetInt(achievement.name) == achievement.scoreToReach)
+                if (PlayerPrefs.GetInt(achievement.name) >= achievement.scoreToReach)
                 {
                     MainMenu.ActivateMark("Achievements");
                     AchievementUnlocked.ShowAchievementUnlocked(i);
@@ -171,7 +171,7 @@ public class Tools : MonoBehaviour
 
                     Score.UpdateText();
 
-                    if (challengeScore == challenge.score)
+                    if (challengeScore >= challenge.score && challengeScore - x < challenge.score)
                     {
                         ChallengeCompleted(challenge);
                     }

@@ -58,7 +58,7 @@ public class Trap : MonoBehaviour
     {
         if (col.gameObject.tag == "Player")
         {
-            if (!PlayerController.isJumping && !playerEnter && PlayerController.roadLane == char.GetNumericValue(transform.parent.name[10]))
+            if (!PlayerController.isJumping && !playerEnter && !push && PlayerController.roadLane == char.GetNumericValue(transform.parent.name[10]))
             {
                 if (!PlayerController.boost)
                 {

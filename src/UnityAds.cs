@@ -17,6 +17,7 @@ public class UnityAds : MonoBehaviour
         {
             if (Appodeal.isLoaded(Appodeal.REWARDED_VIDEO))
             {
+                AdMob.adIsShowing = true;
                 Appodeal.show(Appodeal.REWARDED_VIDEO);
             }
         }

@@ -61,7 +61,7 @@ public class Wallet : MonoBehaviour
             else coinsUI.text = (coins++).ToString();
 
             // Total time is about 0.5 s: a gain of 100 waits 0.005 s per step.
-            yield return new WaitForSeconds(1 * time / (endCoins - startCoins));
+            yield return new WaitForSeconds(1 * time / Mathf.Max(1, endCoins - startCoins));
         }
 
         anim.Play("StopAddCoins");

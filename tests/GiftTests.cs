@@ -48,6 +48,13 @@ public class GiftTests : GameTest
         host.Wait(1.1f);
         Assert.Equal("You got: 60", Text(Reward));
         Assert.Equal(3, PlayerPrefs.GetInt("Because You Are Special!"));
+
+        AppodealAds.Unity.Api.Appodeal.SkipRewardedVideo = true;
+        host.Click("UI/Menu/Gifts Menu", "AdReward");
+        host.Wait(2);
+        host.Click("UI/Panels/Daily Gift", "DoubleAdReward");
+        host.Wait(1.1f);
+        Assert.Equal("You got: 20", Text(Reward));
     }
 
     [Fact]
@@ -85,5 +92,20 @@ public class GiftTests : GameTest
         Assert.Equal("10", Text("UI/Panels/Daily Gift/Window/Reward"));
         host.Click("UI/Panels/Daily Gift", "Reward");
         Assert.Equal(1, PlayerPrefs.GetInt("DailyGiftNumber"));
+
+        Launch(() =>
+        {
+            ((Data)Resources.Load("Data/Data")).dailyGifts.rewardTimeout = 24;
+            PlayerPrefs.SetString("DailyGiftPreviousTime", DateTime.Now.AddHours(-24.1).ToString());
+        });
+        Assert.Equal("20", Text("UI/Panels/Daily Gift/Window/Reward"));
+
+        Launch(() =>
+        {
+            ((Data)Resources.Load("Data/Data")).dailyGifts.loopReward = false;
+            PlayerPrefs.SetInt("DailyGiftNumber", 7);
+        });
+        Assert.Null(Clip("UI/Panels/Daily Gift"));
+        Assert.True(Find("UI").GetComponent<Animation>().isPlaying);
     }
 }

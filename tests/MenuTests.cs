@@ -31,6 +31,19 @@ public class MenuTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("One Of The Best!"));
         Assert.Equal(1, PlayerPrefs.GetInt("Out Of Noob League!"));
 
+        Launch(() => PlayerPrefs.SetInt("PlayerID", 999999));
+        host.Wait(0.1f);
+        Assert.False(Find(Board_ + "Score Scroll Rect/Loading").activeSelf);
+        Assert.False(Find(Board_ + "Player Score/Username").activeSelf);
+
+        Launch(() =>
+        {
+            PlayerPrefs.SetInt("PlayerID", -1);
+            ((Data)Resources.Load("Data/Data")).leaderboards.publicCode = "no-such-board";
+        });
+        host.Wait(0.1f);
+        Assert.Equal(-1, PlayerPrefs.GetInt("PlayerID"));
+
         System.Environment.SetEnvironmentVariable("GAME_OFFLINE", "1");
         Launch();
         Assert.True(Find(Board_ + "Score Scroll Rect/Loading").activeSelf);

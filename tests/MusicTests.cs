@@ -24,8 +24,10 @@ public class MusicTests : GameTest
         Assert.Equal(0.5f, music.volume, 2);
         Assert.False(music.loop);
         host.Wait(95);
+        Assert.Equal("Highway Run", music.clip.name);
+        host.Wait(25);
         Assert.Equal("Night Drive", music.clip.name);
-        host.Wait(120);
+        host.Wait(140);
         Assert.Equal("Highway Run", music.clip.name);
 
         host.Click("General/Sounds", "ButtonClicked");

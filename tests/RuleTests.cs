@@ -24,6 +24,11 @@ public class RuleTests : GameTest
         Assert.Equal(5, PlayerPrefs.GetInt("Gotta Go Fast!"));
         Assert.Equal(1, PlayerPrefs.GetInt("My First Boost!"));
         Assert.Equal(2, log.ToString().Split("\"My First Boost!\" completed").Length);
+
+        Wallet.AddCoins(95, false);
+        Wallet.AddCoins(10, false);
+        Wallet.AddCoins(10, false);
+        Assert.Equal(2, log.ToString().Split("\"Getting Richer!\" completed").Length);
     }
 
     [Fact]
@@ -44,6 +49,11 @@ public class RuleTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("Late To Work!"));
         Assert.Equal(0, PlayerPrefs.GetInt("Speeding Ticket!"));
         Assert.Equal(2, log.ToString().Split("Challenge \"Late To Work!\" Completed").Length);
+
+        Tools.challengeNumber = 7;
+        Tools.challengeScore = 0;
+        for (int i = 0; i < 3; i++) Tools.ChallengeIncrease("Speeding Ticket!", 3);
+        Assert.Equal(2, log.ToString().Split("Challenge \"Speeding Ticket!\" Completed").Length);
     }
 
     [Fact]
@@ -117,6 +127,13 @@ public class RuleTests : GameTest
         Assert.Equal(0, PlayerPrefs.GetInt("interstitialsDelay"));
         AdMob.DestroyBanner();
         Launch();
+        Assert.False(AppodealAds.Unity.Api.Appodeal.BannerShown);
+
+        Launch(() =>
+        {
+            PlayerPrefs.SetInt("removeads", 0);
+            ((Data)Resources.Load("Data/Data")).advertisements.adBanner = false;
+        });
         Assert.False(AppodealAds.Unity.Api.Appodeal.BannerShown);
     }
 }

@@ -22,6 +22,15 @@ public class TrafficTests : GameTest
         Assert.Equal(score.ToString(), Text("UI/Top/Score"));
         Assert.Equal(0.1f * score, SpawnTraffic.increaseSpeed, 3);
         Assert.Equal(10 + 0.1f * score, PlayerController.staticSpeed, 3);
+
+        for (int lane = 0; lane < 3; lane++)
+        {
+            var road = Find("UI/Game/Traffic/Road Lane " + lane).transform;
+            for (int i = 0; i < road.childCount; i++)
+                if (road.GetChild(i).GetComponent<Traffic>() != null) road.GetChild(i).gameObject.SetActive(true);
+        }
+        Find("UI/Game/Top Environment").GetComponent<SpawnTraffic>().StartCoroutine(SpawnTraffic.Spawn(true));
+        host.Wait(1);
     }
 
     [Fact]
@@ -59,6 +68,8 @@ public class TrafficTests : GameTest
     public void UnderBoostTrafficAndTrapsAreKnockedAway()
     {
         Run();
+        Tools.challengeMode = true;
+        Tools.challengeNumber = 15;
         PlayerController.BoostSpeed(10);
         host.Swipe("up");
         host.Wait(0.5f);
@@ -70,6 +81,15 @@ public class TrafficTests : GameTest
         Assert.True(car.transform.localPosition.y > 41, "thrown up the road");
         Assert.False(car.activeSelf);
         Assert.Equal(1, SpawnTraffic.passed);
+
+        host.Swipe("down");
+        host.Wait(0.5f);
+        Send<Trap>(0);
+        host.Wait(0.06f);
+        host.Swipe("up");
+        host.Wait(1);
+        Assert.False(PlayerController.stopPlayer);
+        Assert.Equal(2, Tools.challengeScore);
     }
 
     [Fact]
@@ -89,5 +109,15 @@ public class TrafficTests : GameTest
         Assert.Equal(10, PlayerController.staticSpeed, 3);
         host.Wait(0.5f);
         Assert.False(PlayerController.boost);
+
+        PlayerController.BoostSpeed(10);
+        host.Wait(3);
+        PlayerController.BoostSpeed(10);
+        host.Wait(1.5f);
+        Assert.False(PlayerController.boost);
+        Send<Traffic>(1);
+        host.Wait(3);
+        Assert.True(PlayerController.stopPlayer);
+        Assert.Equal(0, PlayerController.staticSpeed);
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the Appodeal ads SDK (AppodealAds.Unity.Api and .Common). No ad network is reached:
 // initialize marks the asked ad types loaded, and show plays each kind's callbacks as a watched ad
-// would. A banner of any placement counts as the banner.
+// would (a rewarded video a test asks to skip is closed before its end). A banner of any placement
+// counts as the banner.
 using System;
 
 namespace AppodealAds.Unity.Common
@@ -53,6 +54,9 @@ namespace AppodealAds.Unity.Api
         static IInterstitialAdListener interstitialListener;
         static IRewardedVideoAdListener rewardedListener;
 
+        /// <summary>Set by a test's own call: the next rewarded video is closed before its end.</summary>
+        internal static bool SkipRewardedVideo;
+
         /// <summary>Whether a banner is on the screen now.</summary>
         public static bool BannerShown { get; private set; }
 
@@ -87,7 +91,14 @@ namespace AppodealAds.Unity.Api
         public static bool show(int adTypes)
         {
             if (!isLoaded(adTypes)) return false;
-            if ((adTypes & REWARDED_VIDEO) != 0)
+            if ((adTypes & REWARDED_VIDEO) != 0 && SkipRewardedVideo)
+            {
+                SkipRewardedVideo = false;
+                Console.Out.WriteLine("Appodeal: rewarded video closed before its end");
+                rewardedListener?.onRewardedVideoShown();
+                rewardedListener?.onRewardedVideoClosed(false);
+            }
+            else if ((adTypes & REWARDED_VIDEO) != 0)
             {
                 Console.Out.WriteLine("Appodeal: rewarded video shown and watched to the end");
                 rewardedListener?.onRewardedVideoShown();
