@@ -19,7 +19,7 @@ public class Traffic : MonoBehaviour
 
     private void Start()
     {
-        startPos = transform.localPosition + new Vector3(0, 0);
+        startPos = transform.localPosition;
         // The end point mirrors the start horizontally and lies 82 units lower; a start of (40, 0)
         // ends at (-40, -82).
         endPos = new Vector2(startPos.x * -1, startPos.y-82);
