@@ -27,7 +27,7 @@ public class Wallet : MonoBehaviour
     public static void AddCoins(int n, bool animation)
     {
         // Saved before animating, so the stored balance is correct while the display still counts.
-        int cointStart = coins;
+        int startCoins = coins;
         coins += n;
         PlayerPrefs.SetInt("Wallet", coins);
 
@@ -35,7 +35,7 @@ public class Wallet : MonoBehaviour
         {
             // Static code has no instance to start coroutines on, so it uses the one stored in
             // Awake.
-            wallet.StartCoroutine(DisplayCoins(cointStart, coins));
+            wallet.StartCoroutine(DisplayCoins(startCoins, coins));
         }
         else coinsUI.text = coins.ToString();
 
@@ -61,7 +61,7 @@ public class Wallet : MonoBehaviour
             else coinsUI.text = (coins++).ToString();
 
             // Total time is about 0.5 s: a gain of 100 waits 0.005 s per step.
-            yield return new WaitForSeconds(1 * time / Mathf.Max(1, endCoins - startCoins));
+            yield return new WaitForSeconds(time / Mathf.Max(1, endCoins - startCoins));
         }
 
         anim.Play("StopAddCoins");
