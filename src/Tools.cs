@@ -88,7 +88,7 @@ public class Tools : MonoBehaviour
         }
     }
 
-    public static void AchievementIncrease(string name, int x)
+    public static void AchievementIncrease(string name, int amount)
     {
         var i = 0;
 
@@ -100,11 +100,11 @@ public class Tools : MonoBehaviour
 
                 if (achievement.saveScore)
                 {
-                    PlayerPrefs.SetInt(achievement.name, score += x);
+                    PlayerPrefs.SetInt(achievement.name, score += amount);
                 }
                 else
                 {
-                    achievementScore[i] += x;
+                    achievementScore[i] += amount;
 
                     if (achievementScore[i] > PlayerPrefs.GetInt(achievement.name))
                     {
@@ -157,7 +157,7 @@ public class Tools : MonoBehaviour
         }
     }
 
-    public static void ChallengeIncrease(string name, int x)
+    public static void ChallengeIncrease(string name, int amount)
     {
         var i = 0;
 
@@ -167,11 +167,11 @@ public class Tools : MonoBehaviour
             {
                 if (challenge.name == name && challengeNumber == i)
                 {
-                    challengeScore += x;
+                    challengeScore += amount;
 
                     Score.UpdateText();
 
-                    if (challengeScore >= challenge.score && challengeScore - x < challenge.score)
+                    if (challengeScore >= challenge.score && challengeScore - amount < challenge.score)
                     {
                         ChallengeCompleted(challenge);
                     }
