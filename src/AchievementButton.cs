@@ -13,12 +13,12 @@ public class AchievementButton : MonoBehaviour
     /// </summary>
     public void LoadAchievementPanel()
     {
-        var x = transform.GetSiblingIndex();
+        var i = transform.GetSiblingIndex();
 
-        LoadImages(x, window.Find("Badge"));
+        LoadImages(i, window.Find("Badge"));
 
-        window.Find("Score").GetComponent<TextMeshProUGUI>().text = PlayerPrefs.GetInt(Initialization.data.achievements[x].name).ToString() + "/" + Initialization.data.achievements[x].scoreToReach;
-        window.Find("Description").GetComponent<TextMeshProUGUI>().text = Initialization.data.achievements[x].description;
+        window.Find("Score").GetComponent<TextMeshProUGUI>().text = PlayerPrefs.GetInt(Initialization.data.achievements[i].name).ToString() + "/" + Initialization.data.achievements[i].scoreToReach;
+        window.Find("Description").GetComponent<TextMeshProUGUI>().text = Initialization.data.achievements[i].description;
     }
 
     private void LoadImages(int i, Transform achievementImage)

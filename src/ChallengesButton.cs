@@ -16,10 +16,10 @@ public class ChallengesButton : MonoBehaviour
 
     public void LoadChallengePanel()
     {
-        var x = transform.GetSiblingIndex();
+        var i = transform.GetSiblingIndex();
 
         // A value of 1 is written by ChallengeCompleted.
-        if (PlayerPrefs.GetInt(Initialization.data.challenges[x].name) == 1)
+        if (PlayerPrefs.GetInt(Initialization.data.challenges[i].name) == 1)
         {
             window.Find("State").GetComponent<Image>().sprite = Initialization.data.sprites.challengeComplete;
         }
@@ -28,8 +28,8 @@ public class ChallengesButton : MonoBehaviour
             window.Find("State").GetComponent<Image>().sprite = Initialization.data.sprites.challengeActive;
         }
 
-        window.Find("Image").GetComponent<Image>().sprite = Initialization.data.challenges[x].image;
-        window.Find("Name").GetComponent<TextMeshProUGUI>().text = Initialization.data.challenges[x].name;
-        window.Find("Description").GetComponent<TextMeshProUGUI>().text = Initialization.data.challenges[x].description;
+        window.Find("Image").GetComponent<Image>().sprite = Initialization.data.challenges[i].image;
+        window.Find("Name").GetComponent<TextMeshProUGUI>().text = Initialization.data.challenges[i].name;
+        window.Find("Description").GetComponent<TextMeshProUGUI>().text = Initialization.data.challenges[i].description;
     }
 }
