@@ -82,12 +82,12 @@ public class LeaderboardsMenu : MonoBehaviour
 
             foreach (LeadHighscore s in highscoresList)
             {
-                Transform newEntrie = Instantiate(list.GetChild(0).GetChild(0), list.GetChild(0));
-                newEntrie.GetChild(0).GetComponent<TextMeshProUGUI>().text = (s.place + 1) + ".";
-                TextMeshProUGUI usernameText = newEntrie.GetChild(1).GetComponent<TextMeshProUGUI>();
+                Transform newEntry = Instantiate(list.GetChild(0).GetChild(0), list.GetChild(0));
+                newEntry.GetChild(0).GetComponent<TextMeshProUGUI>().text = (s.place + 1) + ".";
+                TextMeshProUGUI usernameText = newEntry.GetChild(1).GetComponent<TextMeshProUGUI>();
                 usernameText.richText = false;
                 usernameText.text = s.username;
-                newEntrie.GetChild(2).GetComponent<TextMeshProUGUI>().text = s.score.ToString();
+                newEntry.GetChild(2).GetComponent<TextMeshProUGUI>().text = s.score.ToString();
             }
 
             Destroy(list.GetChild(0).GetChild(0).gameObject);
@@ -114,8 +114,7 @@ public class LeaderboardsMenu : MonoBehaviour
 
             www = UnityWebRequest.Get(webURL + Initialization.data.leaderboards.publicCode + "/pipe-get/" + PlayerPrefs.GetInt("PlayerID"));
             yield return www.SendWebRequest();
-            string player_entrie = www.downloadHandler.text;
-            string[] player_info = player_entrie.Split(new[] { '|' });
+            string[] player_info = www.downloadHandler.text.Split(new[] { '|' });
             if (player_info.Length < 6)
             {
                 loading.SetActive(false);
@@ -123,17 +122,15 @@ public class LeaderboardsMenu : MonoBehaviour
             }
 
             // Parse details
-            int place1 = int.Parse(player_info[5]);
-            string username1 = player_info[3];
-            int score1 = int.Parse(player_info[1]);
+            int playerPlace = int.Parse(player_info[5]);
+            string playerUsername = player_info[3];
+            int playerPoints = int.Parse(player_info[1]);
 
-            LeadHighscore highscoresList1 = new LeadHighscore(place1, username1, score1);
-
-            playerScore.GetChild(0).GetComponent<TextMeshProUGUI>().text = (highscoresList1.place + 1) + ".";
+            playerScore.GetChild(0).GetComponent<TextMeshProUGUI>().text = (playerPlace + 1) + ".";
             TextMeshProUGUI playerUsernameText = playerScore.GetChild(1).GetComponent<TextMeshProUGUI>();
             playerUsernameText.richText = false;
-            playerUsernameText.text = highscoresList1.username;
-            playerScore.GetChild(2).GetComponent<TextMeshProUGUI>().text = highscoresList1.score.ToString();
+            playerUsernameText.text = playerUsername;
+            playerScore.GetChild(2).GetComponent<TextMeshProUGUI>().text = playerPoints.ToString();
 
             playerScore.GetChild(0).gameObject.SetActive(true);
             playerScore.GetChild(1).gameObject.SetActive(true);
@@ -141,17 +138,17 @@ public class LeaderboardsMenu : MonoBehaviour
 
             Tools.DisplayLog("<b>(Leaderboards)</b> Player score loaded. Leaderboards finished");
 
-            if (place1 == 0)
+            if (playerPlace == 0)
             {
                 Tools.AchievementIncrease("Best Of The Best!");
             }
 
-            if (place1 < 5)
+            if (playerPlace < 5)
             {
                 Tools.AchievementIncrease("One Of The Best!");
             }
 
-            if (place1 < 10)
+            if (playerPlace < 10)
             {
                 Tools.AchievementIncrease("Out Of Noob League!");
             }
