@@ -164,7 +164,7 @@ public static class Scenes
         var traffic = Make("Traffic", game);
         var lanes = new Transform[3];
         for (int i = 0; i < 3; i++) lanes[i] = Make("Road Lane " + i, traffic, 0, 45 - 45 * i).transform;
-        Make("Road", game, -35, 10).AddComponent<BoxCollider2D>().size = new Vector2(4, 220);
+        Make("Road", game, -29, 10).AddComponent<BoxCollider2D>().size = new Vector2(4, 220);
 
         var environment = Make("Top Environment", game);
         environment.AddComponent<SpawnTraffic>().roadLanes = lanes;

@@ -101,6 +101,22 @@ public class DeathTests : GameTest
         Assert.Equal("MenuShrink", Clip("UI/Game/Pause Menu"));
         host.Wait(2);
         Assert.Equal("Highway Run", Find("General/Music").GetComponent<AudioSource>().clip.name);
+
+        // Back just as a wave starts, with lane 0's car standing at its lane's end. In the pause the
+        // car goes back on the road, as the wave may put it; the wave goes on, so after the resume
+        // its passes count and start the next wave. No car can end the run: the player's collider is off.
+        PlayerController.playerController.GetComponent<BoxCollider2D>().enabled = false;
+        var car = Send<Traffic>(0);
+        while (car.activeSelf) host.Wait(0.02f);
+        Send<Traffic>(2);
+        while (Score.GetScore() == 0) host.Wait(0.02f);
+        host.Escape();
+        Send<Traffic>(0);
+        host.Wait(2);
+        host.Click("UI/Game/HUD", "ResumeGame");
+        host.Wait(1.2f);
+        Assert.Equal(1, SpawnTraffic.passed);
+        Assert.Equal(2, Score.GetScore());
     }
 
     [Fact]
