@@ -107,9 +107,9 @@ public class DeathTests : GameTest
         // its passes count and start the next wave. No car can end the run: the player's collider is off.
         PlayerController.playerController.GetComponent<BoxCollider2D>().enabled = false;
         var car = Send<Traffic>(0);
-        while (car.activeSelf) host.Wait(0.02f);
+        for (int i = 0; i < 200 && car.activeSelf; i++) host.Wait(0.02f);
         Send<Traffic>(2);
-        while (Score.GetScore() == 0) host.Wait(0.02f);
+        for (int i = 0; i < 200 && Score.GetScore() == 0; i++) host.Wait(0.02f);
         host.Escape();
         Send<Traffic>(0);
         host.Wait(2);
